@@ -70,9 +70,9 @@ public static class Game
         {
             SceneManager.LoadScene(w[1]);
         }
-        else if (buttons.ContainsKey(w[0]))
+        else if (buttons.TryGetValue(w[0], out var press))
         {
-            buttons[w[0]]();
+            press();
         }
         else
         {

@@ -331,8 +331,8 @@ public static class Engine
             }
         }
         touching = met;
-        var under = At(Input.mousePosition);
-        if (Input.click && under)
+        var under = Input.click ? At(Input.mousePosition) : null;
+        if (under)
         {
             Send(under.gameObject, "OnMouseDown");
         }
