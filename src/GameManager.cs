@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.SceneManagement;
@@ -10,6 +11,7 @@ public class GameManager : MonoBehaviour
     public GameObject _stone, _fire;
 
     Vector3 finPosss;
+    Queue<Vector3> blasts = new Queue<Vector3>();
     RaycastHit2D hit;
     public bool stoneSelected, fireSelected;
     public int fir_num, sto_num;
@@ -58,7 +60,8 @@ public class GameManager : MonoBehaviour
 
                         GameObject _st;
                         _st = Instantiate(_stone, new Vector3(0, -4, 0), Quaternion.identity);
-                        // Blast spawns pre at finPosss 0.6 seconds later.
+                        // Blast spawns pre at this launch's finPosss 0.6 seconds later.
+                        blasts.Enqueue(finPosss);
                         Invoke("Blast", 0.6f);
                         _st.GetComponent<TestSiegeHeroBall>().finPos = finPosss;
                     }
@@ -103,6 +106,7 @@ public class GameManager : MonoBehaviour
 
     public void Blast()
     {
-        Instantiate(pre, new Vector3(finPosss.x, finPosss.y, 0), Quaternion.identity);
+        Vector3 at = blasts.Dequeue();
+        Instantiate(pre, new Vector3(at.x, at.y, 0), Quaternion.identity);
     }
 }

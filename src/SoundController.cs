@@ -13,8 +13,8 @@ public class SoundController : MonoBehaviour
     void Start()
     {
 
-        // Every instance sets sound to 1 here, including a duplicate about to be destroyed.
-        PlayerPrefs.SetInt("sound",1);
+        // Sound is on until the player turns it off.
+        PlayerPrefs.SetInt("sound",PlayerPrefs.GetInt("sound",1));
 
         // The first instance persists across scene loads; later copies are destroyed at once.
         if (!instance)

@@ -235,7 +235,7 @@ public static class Time
 public static class PlayerPrefs
 {
     static Dictionary<string, int> ints = new Dictionary<string, int>();
-    public static int GetInt(string key) => ints.GetValueOrDefault(key);
+    public static int GetInt(string key, int defaultValue = 0) => ints.GetValueOrDefault(key, defaultValue);
     public static void SetInt(string key, int value) => ints[key] = value;
     public static void DeleteAll() => ints.Clear();
 }

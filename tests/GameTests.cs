@@ -65,7 +65,7 @@ public class GameTests
         Then("wait 0.5");
         Assert.Equal((-6f, 3f), (ball.position.x, ball.position.y));
         Assert.Equal(0, Count("blast(Clone)"));
-        Then("wait 0.2");
+        Then("click -3 3", "wait 0.2");
         Assert.Equal(-6f, Obj("blast(Clone)").transform.position.x);
     }
 
@@ -280,7 +280,7 @@ public class GameTests
     {
         Play("MainMenu");
         var first = Object.FindObjectOfType<SoundController>();
-        Then("load Level1", "soundoff");
+        Then("soundoff", "load Level1");
         Assert.Same(first, Engine.objects.Select(o => o.GetComponent<SoundController>()).Single(s => s != null));
         Assert.Equal((0f, 0f, 0f), (first.button.volume, first.hit.volume, first.bG.volume));
         Then("soundon");
