@@ -10,7 +10,7 @@ public class GameManager : MonoBehaviour
 
     public GameObject _stone, _fire;
 
-    Vector3 finPosss;
+    Vector3 finPos;
     Queue<Vector3> blasts = new Queue<Vector3>();
     RaycastHit2D hit;
     public bool stoneSelected, fireSelected;
@@ -41,7 +41,7 @@ public class GameManager : MonoBehaviour
 
             if (hit.collider != null)
             {
-                finPosss = Camera.main.ScreenToWorldPoint(Input.mousePosition);
+                finPos = Camera.main.ScreenToWorldPoint(Input.mousePosition);
                 if (stoneSelected)
                 {
                     // cur_stone counts every click, so after maxStones clicks no further stones
@@ -60,10 +60,10 @@ public class GameManager : MonoBehaviour
 
                         GameObject _st;
                         _st = Instantiate(_stone, new Vector3(0, -4, 0), Quaternion.identity);
-                        // Blast spawns pre at this launch's finPosss 0.6 seconds later.
-                        blasts.Enqueue(finPosss);
+                        // Blast spawns pre at this launch's finPos 0.6 seconds later.
+                        blasts.Enqueue(finPos);
                         Invoke("Blast", 0.6f);
-                        _st.GetComponent<TestSiegeHeroBall>().finPos = finPosss;
+                        _st.GetComponent<TestSiegeHeroBall>().finPos = finPos;
                     }
 
                 }
@@ -78,7 +78,7 @@ public class GameManager : MonoBehaviour
                     {
                         GameObject _fi;
                         _fi = Instantiate(_fire, new Vector3(0, -4, 0), Quaternion.identity);
-                        _fi.GetComponent<TestSiegeHeroBall>().finPos = finPosss;
+                        _fi.GetComponent<TestSiegeHeroBall>().finPos = finPos;
                         // The fire projectile is removed 0.6 seconds after launch.
                         Destroy(_fi, 0.6f);
                     }

@@ -23,7 +23,7 @@ public class Goodman : MonoBehaviour
             // LevelFinish set to 1 stops LevelFinishScript from marking this level complete after
             // the character is lost.
             PlayerPrefs.SetInt("LevelFinish", 1);
-            FindObjectOfType<SoundController>().Hitt();
+            FindObjectOfType<SoundController>().Hit();
             Instantiate(prefab, gameObject.transform.position, Quaternion.identity);
             Invoke("Failed", 1);
             gameObject.SetActive(false);

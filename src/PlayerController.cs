@@ -34,7 +34,7 @@ public class PlayerController : MonoBehaviour
                 // The hit sound plays at most once per 1.3 seconds of level time.
                 if (Time.timeSinceLevelLoad - currentTime > timeDelay)
                 {
-                    FindObjectOfType<SoundController>().Hitt();
+                    FindObjectOfType<SoundController>().Hit();
                     currentTime = Time.timeSinceLevelLoad;
 
                 }

@@ -51,7 +51,7 @@ public class SoundController : MonoBehaviour
     {
         button.Play();
     }
-    public void Hitt()
+    public void Hit()
     {
         hit.Play();
     }
