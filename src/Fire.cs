@@ -11,7 +11,7 @@ public class Fire : MonoBehaviour
     {
         gm=FindObjectOfType<GameManager>();
         _sprite = GetComponent<SpriteRenderer>();
-        newColor = new Color(0f,0f ,0f,1);
+        newColor = Color.black;
     }
 
     // Update is called once per frame

@@ -38,6 +38,7 @@ public struct Color
 {
     public float r, g, b, a;
     public Color(float r, float g, float b, float a) => (this.r, this.g, this.b, this.a) = (r, g, b, a);
+    public static Color black => new Color(0, 0, 0, 1);
 }
 
 public struct Bounds

@@ -9,7 +9,7 @@ using Object = UnityEngine.Object;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-// Each job of shared/JOBS.md, played through example/'s scene builder and action step.
+// Each job of the game, played through example/'s scene builder and action step.
 public class GameTests
 {
     readonly StringWriter output = new StringWriter();
